@@ -17,12 +17,10 @@ namespace DRAVEVIO.Robotics.Taf.Base
         public TacStartPanelInfoAttribute(string textKey, string assemblyName, string typeName)
         {
             TextKey = textKey;
-            AssemblyName = assemblyName;
             TypeName = typeName;
         }
 
         public string TextKey { get; private set; }
-        public string AssemblyName { get; private set; }
         public string TypeName { get; private set; }
         public string ImagePath { get; set; }
         public string ResourceAssembly { get; set; }
