@@ -87,10 +87,11 @@ namespace DRAVEVIO.Robotics.AW.PowerSources
 
         private void Dispose(bool disposing)
         {
-            if (!_isDisposed)
+            // Only Dispose releases the shared state: the finalizer thread must not change the count
+            // or dispose the shared plugin views, which belong to the UI thread.
+            if (disposing && !_isDisposed)
             {
-                // The per-instance flag makes sure each instance lowers the count only once, even
-                // if both Dispose and the finalizer run.
+                // The per-instance flag makes sure each instance lowers the count only once.
                 if (--RefCount <= 0)
                 {
                     if (_AppPlugins != null)

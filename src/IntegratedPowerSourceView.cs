@@ -54,6 +54,8 @@ namespace DRAVEVIO.Robotics.AW.PowerSources
             catch (System.Exception ex)
             {
                 Debug.WriteLine(ex, this, "ctor()");
+                // Releases the manager and process created above, as the caller never gets this view.
+                this.Dispose();
                 throw ex;
             }
         }

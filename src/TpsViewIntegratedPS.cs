@@ -279,6 +279,9 @@ namespace DRAVEVIO.Robotics.AW.PowerSources
                     _errorSplash = null;
                 }
 
+                // Still held when startup failed or the view is disposed before its first paint.
+                DisposeLoadingObjects();
+
                 //
                 // Call the Dispose method for the base class
                 // In this case this is also calling down to all child controls
