@@ -28,7 +28,7 @@ namespace DRAVEVIO.Robotics.AW.PowerSources
         public ReadOnlyCollection<IIntegratedPSView> AppPlugins
         {
             // Throws once the last manager has been disposed and the shared list set to null.
-            get { return (_AppPlugins.AsReadOnly()); }
+            get { return _AppPlugins.AsReadOnly(); }
         }
         #endregion
 
@@ -65,13 +65,11 @@ namespace DRAVEVIO.Robotics.AW.PowerSources
                 {
                     // A plugin whose constructor fails is logged and left out; the others still
                     // load.
-                    IIntegratedPSView ipsv = Activator.CreateInstance(type) as IIntegratedPSView;
-
-                    _AppPlugins.Add(ipsv);
+                    _AppPlugins.Add(Activator.CreateInstance(type) as IIntegratedPSView);
                 }
                 else
                 {
-                    Debug.WriteLine((Exception)null, this, "AddPlugin", "The type " + type + " was not added to the plugin collection. Plugin interface is not fullfilled");
+                    Debug.WriteLine(null, this, "AddPlugin", "The type " + type + " was not added to the plugin collection. Plugin interface is not fullfilled");
                 }
             }
             catch (Exception ex)

@@ -67,7 +67,7 @@ namespace DRAVEVIO.Robotics.AW.PowerSources
             }
             else
             {
-                Debug.WriteLine((Exception)null, this, "WriteVariable", variable.Name + " was not written: unknown, or no arc is burning");
+                Debug.WriteLine(null, this, "WriteVariable", variable.Name + " was not written: unknown, or no arc is burning");
             }
         }
     }
