@@ -72,7 +72,7 @@ namespace DRAVEVIO.Robotics.AW.PowerSources
             // Centres the intro logo on the 640 pixel screen; a 300 pixel wide logo starts at x =
             // 170.
             _logoX = (640 - _logoImage.Width) / 2;
-            _logoY = (int)(128.70000000000002 - _logoImage.Height / 2);
+            _logoY = (int)(128.7 - _logoImage.Height / 2);
 
             Image animationInfoImage = resourceManager.GetImage("IpsIntroIcons86x109.gif");
             // The strip holds the frames side by side, so Frames must match how many the image
@@ -80,7 +80,7 @@ namespace DRAVEVIO.Robotics.AW.PowerSources
             int frameWidth = animationInfoImage.Width / Frames;
             int frameHeight = animationInfoImage.Height;
             _animX = (640 - frameWidth) / 2;
-            _animY = (int)(257.40000000000003 - frameHeight / 2);
+            _animY = (int)(257.4 - frameHeight / 2);
 
             _animationImages = new Image[Frames];
             for (int idx = 0; idx < Frames; idx++)
